@@ -227,8 +227,10 @@ public class IntroBehavior : MonoBehaviour
 
     public void launchGame()
     {
-        // The browser starts at index 0 each time it opens.
+        // The browser starts at index 0 each time it opens, showing that game.
         selectionGameNumber = 0;
+        foreach (GameObject game in new[] { gameStarcatcher, gameStaris, gameStarpainter, gameStarbreaker, gameStarbowler }) game.SetActive(false);
+        gameStarwalker.SetActive(true);
         introCanvas.SetActive(false);
         gamesCanvas.SetActive(true);
         activeEvent = 2;
@@ -246,18 +248,22 @@ public class IntroBehavior : MonoBehaviour
 
     public void launchGameStarcatcher()
     {
+        SceneManager.LoadScene("Starcatcher");
     }
 
     public void launchGameStarpainter()
     {
+        SceneManager.LoadScene("Starbreaker");
     }
 
     public void launchGameStaris()
     {
+        SceneManager.LoadScene("Starshooter");
     }
 
     public void launchGameStarbreaker()
     {
+        SceneManager.LoadScene("Starpool");
     }
 
     public void launchAbout()
