@@ -32,7 +32,7 @@ public abstract class SceneTest
     {
         foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
-            if (f.GetValue(script) != null || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
+            if (f.GetValue(script) != null || !typeof(Object).IsAssignableFrom(f.FieldType)) continue;
             var o = Go(f.Name, f.FieldType != typeof(GameObject));
             o.AddComponent<AudioSource>();
             f.SetValue(script, f.FieldType == typeof(GameObject) ? o : o.AddComponent(f.FieldType));
