@@ -320,7 +320,8 @@ public class StarpoolManager : MonoBehaviour
 
     public void victory()
     {
-
+        playerWon = true;
+        gameOver();
     }
 
     public void gameOver()
