@@ -1,5 +1,4 @@
 using System.Reflection;
-using UnityEngine.UI;
 
 // The engine stand-in's state is static: one test at a time, each from an empty scene.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,6 +39,21 @@ public abstract class SceneTest
         return script;
     }
 
+    /// <summary>
+    /// The first key of each pair turns the camera and the second turns it back.
+    /// </summary>
+    protected static void KeysTurn(Transform camera, params (KeyCode turn, KeyCode back)[] pairs)
+    {
+        foreach (var (turn, back) in pairs)
+        {
+            var r = camera.rotation;
+            Key(turn);
+            Assert.NotEqual(r, camera.rotation);
+            Key(back);
+            Near(r.w, camera.rotation.w, 1e-5f);
+        }
+    }
+
     protected static bool Playing(GameObject o) => o.GetComponent<AudioSource>().isPlaying;
 
     protected static void Near(float expected, float actual, float tolerance = 0.01f) => Assert.InRange(actual, expected - tolerance, expected + tolerance);
@@ -50,6 +64,4 @@ public abstract class SceneTest
         Near(expected.y, actual.y);
         Near(expected.z, actual.z);
     }
-
-    protected static Text Text(string name) => Go(name).AddComponent<Text>();
 }

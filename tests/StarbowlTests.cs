@@ -130,14 +130,7 @@ public class StarbowlTests : SceneTest
         Assert.Equal((8, m.camPositions[8]), (m.index, m.camera.transform.position));
         for (int i = 0; i < 10; i++) Push(-1, 0);
         Assert.Equal((0, m.camPositions[0]), (m.index, m.camera.transform.position));
-        foreach (var (turn, back) in new[] { (KeyCode.Y, KeyCode.H), (KeyCode.G, KeyCode.J), (KeyCode.T, KeyCode.U) })
-        {
-            var r = m.camera.transform.rotation;
-            Key(turn);
-            Assert.NotEqual(r, m.camera.transform.rotation);
-            Key(back);
-            Near(r.w, m.camera.transform.rotation.w, 1e-5f);
-        }
+        KeysTurn(m.camera.transform, (KeyCode.Y, KeyCode.H), (KeyCode.G, KeyCode.J), (KeyCode.T, KeyCode.U));
         Key(KeyCode.Escape);
         Assert.Equal("intro", Scene);
     }

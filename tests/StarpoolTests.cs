@@ -170,14 +170,7 @@ public class StarpoolTests : SceneTest
         Push("Horizontal", 1);
         Push("Horizontal", 1);
         Assert.Equal((1, m.camPositions[1]), (m.index, m.camera.transform.position));
-        foreach (var (turn, back) in new[] { (KeyCode.Y, KeyCode.H), (KeyCode.G, KeyCode.J), (KeyCode.T, KeyCode.U) })
-        {
-            var r = m.camera.transform.rotation;
-            Key(turn);
-            Assert.NotEqual(r, m.camera.transform.rotation);
-            Key(back);
-            Near(r.w, m.camera.transform.rotation.w, 1e-5f);
-        }
+        KeysTurn(m.camera.transform, (KeyCode.Y, KeyCode.H), (KeyCode.G, KeyCode.J), (KeyCode.T, KeyCode.U));
         Key(KeyCode.Escape);
         Assert.Equal("intro", Scene);
     }

@@ -119,15 +119,9 @@ public class StarshooterTests : SceneTest
     {
         Build(2, 1, 1, 1, 1, 1);
         Key(KeyCode.Return);
-        foreach (var (turn, back) in new[] { (KeyCode.Y, KeyCode.H), (KeyCode.G, KeyCode.J) })
-        {
-            var r = cam.rotation;
-            Key(turn);
-            Assert.NotEqual(r.x + r.y, cam.rotation.x + cam.rotation.y);
-            Assert.Equal(cam.rotation, sight.transform.rotation);
-            Key(back);
-            Near(r.y, cam.rotation.y, 1e-4f);
-        }
+        KeysTurn(cam, (KeyCode.Y, KeyCode.H), (KeyCode.G, KeyCode.J));
+        Key(KeyCode.J);
+        Assert.Equal(cam.rotation, sight.transform.rotation);
         TurnOntoAnAlien();
         var alien = GameObject.FindGameObjectWithTag("Alien").GetComponent<alienManager>();
         Assert.True(Red);

@@ -6,8 +6,7 @@ namespace UnityEngine
     {
         Force,
         Acceleration,
-        Impulse,
-        VelocityChange
+        Impulse
     }
 
     [Flags]
@@ -78,7 +77,7 @@ namespace UnityEngine
         internal (Vector3 min, Vector3 max) Box()
         {
             var s = transform.lossyScale;
-            var half = new Vector3(MathF.Abs(s.x), MathF.Abs(s.y), MathF.Abs(s.z)) / 2;
+            var half = new Vector3(MathF.Abs(s.x), MathF.Abs(s.y), MathF.Abs(s.z)) * 0.5f;
             return (transform.position - half, transform.position + half);
         }
     }

@@ -167,11 +167,9 @@ namespace UnityEngine.SceneManagement
 namespace UnityEngine.Rendering
 {
     /// <summary>
-    /// Present so that the namespace, which the post-processing attributes use, exists.
+    /// Present only so that the namespace, which the post-processing attributes use, exists.
     /// </summary>
     public enum ShadowCastingMode
     {
-        Off,
-        On
     }
 }
