@@ -148,12 +148,14 @@ public class StarshooterTests : SceneTest
         Engine.Frame(0.25f);
         var alien = GameObject.FindGameObjectWithTag("Alien");
         alien.GetComponent<alienManager>().isHit = true;
-        Engine.Frame(0.25f);
+        Engine.Frame(0.02f);
         float y = alien.transform.position.y;
         Assert.Equal("Untagged", alien.tag);
-        Run(0.5f);
-        Assert.Equal(y + 2, alien.transform.position.y);
-        Run(0.5f);
+        Key(KeyCode.Space);
+        Run(0.5f, 0.02f);
+        Near(y + 26, alien.transform.position.y);
+        Run(0.44f, 0.02f);
+        Engine.Frame(0.07f);
         Assert.True(alien == null);
         Assert.Single(GameObject.FindGameObjectsWithTag("Alien"));
         Assert.Single(m.aliensTown);

@@ -81,9 +81,11 @@ public class StarshooterManager : MonoBehaviour {
         }
 
         if (Input.GetKeyDown(KeyCode.Space)) {
-            // Keyboard shortcut that kills the first object tagged "Alien". If none exists,
-            // FindGameObjectWithTag returns null and the GetComponent call throws.
-            GameObject.FindGameObjectWithTag("Alien").GetComponent<alienManager>().isHit = true;
+            // Keyboard shortcut that kills the first object tagged "Alien", if one is up.
+            GameObject alien = GameObject.FindGameObjectWithTag("Alien");
+            if (alien != null) {
+                alien.GetComponent<alienManager>().isHit = true;
+            }
         }
 
         if (Input.GetKey(KeyCode.Y)) {

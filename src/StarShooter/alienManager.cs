@@ -23,8 +23,6 @@ public class alienManager : MonoBehaviour {
         // While hit, the alien rises 1 unit per frame until die() destroys it about a second
         // later.
         if (isHit) {
-            // Called every frame after a hit, so die() is started repeatedly. Each instance calls
-            // the manager once after its delay, which can trigger more than one pop.
             letsDie();
             transform.position = new Vector3(transform.position.x, transform.position.y + 1, transform.position.z);
         }
@@ -36,8 +34,8 @@ public class alienManager : MonoBehaviour {
             // Once untagged, the alien no longer turns the sight red and no longer counts as a hit
             // target.
             transform.gameObject.tag = "Untagged";
+            StartCoroutine("die");
         }
-        StartCoroutine("die");
     }
 
     public IEnumerator die() {
