@@ -44,7 +44,7 @@ public class StarwalkerTests : SceneTest
         Engine.Frame(0.25f);
         Key(KeyCode.Space);
         for (int i = 0; i < level; i++) Key(KeyCode.DownArrow);
-        Key(KeyCode.Return);
+        Key(KeyCode.Space);
     }
 
     /// <summary>
@@ -66,8 +66,11 @@ public class StarwalkerTests : SceneTest
         Run(8.25f);
         Assert.True(m.tuto2.activeSelf && m.player.activeSelf && !ship.moving);
         Assert.True(ship.GetComponent<Rigidbody>().constraints.HasFlag(RigidbodyConstraints.FreezePosition));
+        Input.SetAxis("Horizontal", 1);
         Run(13.75f);
         Assert.True(m.tuto3.activeSelf && ship.moving && m.hp3.activeSelf);
+        Assert.Equal((0f, 0f), (ship.transform.position.x, ship.GetComponent<Rigidbody>().velocity.x));
+        Input.SetAxis("Horizontal", 0);
         Key(KeyCode.Return);
         Assert.True(m.difficulteCanvas.activeSelf && !m.player.activeSelf);
         foreach (var (key, y) in new[] { (KeyCode.DownArrow, -11.6f), (KeyCode.DownArrow, -26.6f), (KeyCode.DownArrow, -26.6f), (KeyCode.UpArrow, -11.6f), (KeyCode.UpArrow, 3.4f), (KeyCode.UpArrow, 3.4f), (KeyCode.DownArrow, -11.6f) })
@@ -81,6 +84,8 @@ public class StarwalkerTests : SceneTest
         Run(0.5f);
         Assert.Equal("Années lumières : 0.00", m.scoreObject.text);
         Near(0.0002f, m.scoreTimer, 1e-6f);
+        Key(KeyCode.Space);
+        Assert.True(m.player.activeSelf && !m.difficulteCanvas.activeSelf);
         Key(KeyCode.Escape);
         Assert.Equal("Intro", Scene);
     }

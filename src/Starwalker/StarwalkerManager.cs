@@ -74,10 +74,10 @@ public class StarwalkerManager : MonoBehaviour {
         }
 
         // Bouton Next and Escape
-        if (Input.GetKeyDown(KeyCode.Space) || (Input.GetKeyDown(KeyCode.Return) && eventNumber == 0)) {
+        if ((Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Return)) && eventNumber == 0) {
             launchDifficulte();
-            // Returning right away stops the same Space press from also confirming a difficulty on
-            // this frame.
+            // Returning right away stops the same press, Space or Return, from also confirming a
+            // difficulty on this frame.
             return;
         } else if (Input.GetKeyDown(KeyCode.Escape)) {
             SceneManager.LoadScene("Intro");

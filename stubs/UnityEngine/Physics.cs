@@ -57,11 +57,10 @@ namespace UnityEngine
             angularVelocity += torque * dt + twist;
             force = impulse = torque = twist = default;
             if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
-            var move = velocity * dt;
-            if (constraints.HasFlag(RigidbodyConstraints.FreezePositionX)) move.x = 0;
-            if (constraints.HasFlag(RigidbodyConstraints.FreezePositionY)) move.y = 0;
-            if (constraints.HasFlag(RigidbodyConstraints.FreezePositionZ)) move.z = 0;
-            transform.position += move;
+            if (constraints.HasFlag(RigidbodyConstraints.FreezePositionX)) velocity.x = 0;
+            if (constraints.HasFlag(RigidbodyConstraints.FreezePositionY)) velocity.y = 0;
+            if (constraints.HasFlag(RigidbodyConstraints.FreezePositionZ)) velocity.z = 0;
+            transform.position += velocity * dt;
             var turn = angularVelocity.magnitude * dt * 180 / MathF.PI;
             if (turn > 0) transform.rotation = Quaternion.AngleAxis(turn, angularVelocity) * transform.rotation;
         }
