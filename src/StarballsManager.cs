@@ -144,8 +144,7 @@ public class StarballsManager : MonoBehaviour
 
     public void launchBall() //Lance la petite boule et l'astre central avec la forme associée
     {
-        // This branch only runs when ball is null.
-        if (ball == null)
+        if (ball != null)
         {
             ball.SetActive(true);
         }

@@ -183,14 +183,14 @@ public class StarbowlManager : MonoBehaviour
         }
 
         //Gestion gameover suite a 50 points pour le joueur
-        if (playerScore == 50)
+        if (playerScore >= 50)
         {
             playerWon = true;
             gameOver();
         }
 
         //Gestion gameover suite a 50 points pour l'ordinateur
-        if (IAScore == 50)
+        if (IAScore >= 50)
         {
             playerWon = false;
             gameOver();
@@ -413,6 +413,7 @@ public class StarbowlManager : MonoBehaviour
     {
         resetWhiteBall();
         stopTutoriel();
+        scoreCanvas.SetActive(true);
         eventNumber = 2;
         playerStartTurn();
         // The counters are set after playerStartTurn has run, so on the first turn that method

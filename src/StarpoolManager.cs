@@ -401,6 +401,7 @@ public class StarpoolManager : MonoBehaviour
     public void launchGame()
     {
         stopTutoriel();
+        scoreCanvas.SetActive(true);
         eventNumber = 2;
         playerTurn = true;
     }

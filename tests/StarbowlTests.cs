@@ -88,6 +88,7 @@ public class StarbowlTests : SceneTest
     {
         Build();
         Key(KeyCode.Return);
+        Assert.True(m.scoreCanvas.activeSelf);
         for (int i = 0; i < 400 && !Red; i++) Engine.Frame(0.02f);
         Push(0, 0.2f);
         Near(1.04f * 70, ball.velocity.magnitude);
@@ -158,8 +159,8 @@ public class StarbowlTests : SceneTest
     {
         Build();
         Key(KeyCode.Return);
-        if (player) m.playerScore = 50;
-        else m.IAScore = 50;
+        if (player) m.playerScore = 51;
+        else m.IAScore = 51;
         Engine.Frame(0.25f);
         Assert.True(m.gameOverCanvas.activeSelf);
         Assert.Equal(winner, m.gameOverText.text);

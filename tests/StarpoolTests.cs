@@ -71,6 +71,7 @@ public class StarpoolTests : SceneTest
     {
         Build();
         Key(KeyCode.Return);
+        Assert.True(m.scoreCanvas.activeSelf);
         Fixed("estrellica", new Vector3(30, 0, 0));
         Fixed("estrellica", new Vector3(30, 0, 8));
         var plane = Ball("plane", new Vector3(20, 0, 8));
