@@ -39,9 +39,10 @@ public class Catch : MonoBehaviour
         }
 
 
-        rx    = UnityEngine.Random.Range(-0.01f, 0.01f);
-        ry    = UnityEngine.Random.Range(-0.01f, 0.01f);
-        rz    = UnityEngine.Random.Range(-0.01f, 0.01f);
+        // Spin in degrees per second on each axis.
+        rx    = UnityEngine.Random.Range(-80f, 80f);
+        ry    = UnityEngine.Random.Range(-80f, 80f);
+        rz    = UnityEngine.Random.Range(-80f, 80f);
         speed = UnityEngine.Random.Range(3f, 15f);
     }
 
@@ -56,7 +57,7 @@ public class Catch : MonoBehaviour
             // Drifts toward world -Z at 3 to 15 units per second, picked on enable.
             transform.position += -Vector3.forward * Time.deltaTime * speed;
 
-            transform.Rotate(rx / Time.deltaTime, ry / Time.deltaTime, rz / Time.deltaTime, Space.Self);
+            transform.Rotate(rx * Time.deltaTime, ry * Time.deltaTime, rz * Time.deltaTime, Space.Self);
         }
 
 

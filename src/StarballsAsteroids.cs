@@ -28,14 +28,15 @@ public class StarballsAsteroids : MonoBehaviour
 
         // Replaces the prefab's scale outright, unlike the additive growth in Catch.
         transform.localScale = new Vector3(tx, ty, tz);
-        rx                  = UnityEngine.Random.Range(-0.005f, 0.005f);
-        ry                  = UnityEngine.Random.Range(-0.005f, 0.005f);
-        rz                  = UnityEngine.Random.Range(-0.005f, 0.005f);
+        // Spin in degrees per second on each axis.
+        rx                  = UnityEngine.Random.Range(-40f, 40f);
+        ry                  = UnityEngine.Random.Range(-40f, 40f);
+        rz                  = UnityEngine.Random.Range(-40f, 40f);
     }
 
     // Update is called once per frame
     private void Update()
     {
-        transform.Rotate(rx / Time.deltaTime, ry / Time.deltaTime, rz / Time.deltaTime, Space.Self);
+        transform.Rotate(rx * Time.deltaTime, ry * Time.deltaTime, rz * Time.deltaTime, Space.Self);
     }
 }

@@ -81,9 +81,10 @@ public class StarballsManager : MonoBehaviour
             float h = Input.GetAxis("Horizontal");
             float v = Input.GetAxis("Vertical");
             // The horizontal axis maps to -z and vertical to y. Movement stays in the plane the
-            // ball orbits, and x is left alone.
+            // ball orbits, and x is left alone. The push is scaled by the frame time, so it is the
+            // same at any frame rate.
             Vector3 move = new Vector3(0.0f, v, -h);
-            rbForce.AddForce(move * speed);
+            rbForce.AddForce(move * speed * Time.deltaTime, ForceMode.Impulse);
         }
 
         // Return in mode 0 or mode 1 skips the rest of the tutorial and starts the real game.
@@ -335,8 +336,7 @@ public class StarballsManager : MonoBehaviour
             hpCanvas.SetActive(false);
         }
         ball.SetActive(false);
-        // F2 formats the integer score with two decimals, so 12 shows as "12.00".
-        gameOvertxt.text = " Partie terminée ! \n \n" + "Astéroides détruits : "+ score.ToString("F2") + "\n \n \n" + "Entrée pour retourner au menu"; // Fonction Gameover et retour menu / rejouer
+        gameOvertxt.text = " Partie terminée ! \n \n" + "Astéroides détruits : "+ score.ToString() + "\n \n \n" + "Entrée pour retourner au menu"; // Fonction Gameover et retour menu / rejouer
     }
 
 }

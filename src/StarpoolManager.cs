@@ -310,9 +310,10 @@ public class StarpoolManager : MonoBehaviour
 
     public void resetWhiteBall()
     {
-        // The ball is frozen while it is teleported. It ends with only Y frozen so it stays on the
-        // table plane.
+        // The ball is frozen and stopped while it is teleported. It ends with only Y frozen so it
+        // stays on the table plane.
         whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
+        whiteBall.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
         whiteBall.gameObject.transform.position = positionWhiteBall;
         whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
         whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
@@ -329,6 +330,8 @@ public class StarpoolManager : MonoBehaviour
         gameOverCanvas.SetActive(true);
         eventNumber = 4;
         playerTurn = false;
+        // A pending wait or wait2 is cancelled, so the computer no longer shoots.
+        StopAllCoroutines();
 
         if (playerWon)
         {

@@ -103,7 +103,7 @@ public class StarballsTests : SceneTest
         m.score = 3;
         m.damage();
         Assert.True(m.gameOverUI.activeSelf && !m.ball.activeSelf && !m.force.activeSelf && !m.hp1.activeSelf);
-        Assert.Contains("Astéroides détruits : 3.00", m.gameOvertxt.text);
+        Assert.Contains("Astéroides détruits : 3\n", m.gameOvertxt.text);
         Key(KeyCode.Return);
         Assert.Equal("intro", Scene);
     }
@@ -150,6 +150,8 @@ public class StarballsTests : SceneTest
         Assert.All(new[] { s.x, s.y, s.z }, v => Assert.InRange(v, min, max));
         Engine.Frame(0.25f);
         var r = a.transform.rotation;
+        Engine.Frame(0);
+        Assert.Equal(r, a.transform.rotation);
         Engine.Frame(0.25f);
         Assert.NotEqual(r, a.transform.rotation);
     }

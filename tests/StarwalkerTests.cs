@@ -223,7 +223,10 @@ public class StarwalkerTests : SceneTest
         still.AddComponent<Catch>().moving = false;
         Run(1);
         Assert.InRange(100 - a.transform.position.z, 3, 15);
-        Assert.NotEqual(Quaternion.identity, a.transform.rotation);
+        var r = a.transform.rotation;
+        Assert.NotEqual(Quaternion.identity, r);
+        Engine.Frame(0);
+        Assert.Equal(r, a.transform.rotation);
         Run(59.25f);
         Assert.True(a == null);
         Assert.True(still != null && still.transform.position.z == 0);

@@ -132,6 +132,8 @@ public class StarshooterManager : MonoBehaviour {
             if (hit.transform.tag != "Alien") {
                 viseur.GetComponent<Image>().color = new Color32(0, 0, 0, 255);
             }
+        } else {
+            viseur.GetComponent<Image>().color = new Color32(0, 0, 0, 255);
         }
     }
 

@@ -161,8 +161,9 @@ public class PlayerController : MonoBehaviour {
 
         spaceship.SetActive(true);
 
-        // The ship is moved back to the fixed start point (0,0,70) after a 2 s delay.
+        // The ship is moved back to the fixed start point (0,0,70) and stopped after a 2 s delay.
         gameObject.transform.position = new Vector3(0, 0, 70);
+        rb.velocity = new Vector3(0, 0, 0);
     }
 
     IEnumerator gameOV() {
