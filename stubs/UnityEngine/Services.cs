@@ -163,13 +163,3 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { name = active };
     }
 }
-
-namespace UnityEngine.Rendering
-{
-    /// <summary>
-    /// Present only so that the namespace, which the post-processing attributes use, exists.
-    /// </summary>
-    public enum ShadowCastingMode
-    {
-    }
-}

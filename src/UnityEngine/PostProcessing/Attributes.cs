@@ -1,4 +1,3 @@
-using UnityEngine.Rendering;
 using UnityEngine;
 
 namespace UnityEngine.PostProcessing {
