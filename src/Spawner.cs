@@ -19,7 +19,7 @@ public class Spawner : MonoBehaviour
     public bool       spawningCubes;
     public float      increment;
     private Vector3   pFinal;
-    private Vector3   pFinal_;
+    private Vector3   pFinalShield;
 
 
     // Start is called before the first frame update
@@ -65,21 +65,21 @@ public class Spawner : MonoBehaviour
         float valeur2 = UnityEngine.Random.Range(0f, 1f);
         float valeur3 = UnityEngine.Random.Range(0f, 1f);
         float valeur4 = UnityEngine.Random.Range(0f, 1f);
-        float total = 1 * valeur + 1 * valeur2 + 1 * valeur3 + 1 * valeur4;
+        float total = valeur + valeur2 + valeur3 + valeur4;
 
 
         // Weights now sum to 1, so the point stays inside the shape the four offsets span.
-        valeur = valeur / total * 1;
-        valeur2 = valeur2 / total * 1;
-        valeur3 = valeur3 / total * 1;
-        valeur4 = valeur4 / total * 1;
+        valeur = valeur / total;
+        valeur2 = valeur2 / total;
+        valeur3 = valeur3 / total;
+        valeur4 = valeur4 / total;
 
-        pFinal_ = 1 * valeur * positionShield1 + 1 * valeur2 * positionShield2 + 1 * valeur3 * positionShield3 +
-                  1 * valeur4 * positionShield4;
+        pFinalShield = valeur * positionShield1 + valeur2 * positionShield2 + valeur3 * positionShield3 +
+                       valeur4 * positionShield4;
 
 
         GameObject newShield = Instantiate(shields);
-        newShield.transform.position = pFinal_ + gameObject.transform.position;
+        newShield.transform.position = pFinalShield + gameObject.transform.position;
     }
 
     /// <summary>
@@ -91,15 +91,15 @@ public class Spawner : MonoBehaviour
         float valeur2 = UnityEngine.Random.Range(0f, 1f);
         float valeur3 = UnityEngine.Random.Range(0f, 1f);
         float valeur4 = UnityEngine.Random.Range(0f, 1f);
-        float total = 1 * valeur + 1 * valeur2 + 1 * valeur3 + 1 * valeur4;
+        float total = valeur + valeur2 + valeur3 + valeur4;
 
         // Example: draws 0.5, 0.5, 0, 0 give the midpoint of position1 and position2.
-        valeur = valeur / total * 1;
-        valeur2 = valeur2 / total * 1;
-        valeur3 = valeur3 / total * 1;
-        valeur4 = valeur4 / total * 1;
+        valeur = valeur / total;
+        valeur2 = valeur2 / total;
+        valeur3 = valeur3 / total;
+        valeur4 = valeur4 / total;
 
-        pFinal = 1 * valeur * position1 + 1 * valeur2 * position2 + 1 * valeur3 * position3 + 1 * valeur4 * position4;
+        pFinal = valeur * position1 + valeur2 * position2 + valeur3 * position3 + valeur4 * position4;
 
 
         GameObject newCube = Instantiate(cubes);
