@@ -216,7 +216,7 @@ public class StarballsManager : MonoBehaviour
         tuto2.SetActive(true);
         foreach (GameObject asteroid in asteroids1)
         {
-            asteroid.gameObject.SetActive(true);
+            asteroid.SetActive(true);
         }
         ball.SetActive(true);
 
@@ -240,7 +240,7 @@ public class StarballsManager : MonoBehaviour
         // random set.
         foreach (GameObject asteroid in asteroids1)
         {
-            asteroid.gameObject.SetActive(false);
+            asteroid.SetActive(false);
         }
         tuto1.SetActive(false);
         tuto2.SetActive(false);

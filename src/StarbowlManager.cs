@@ -227,14 +227,14 @@ public class StarbowlManager : MonoBehaviour
                     // Setting FreezeAll and then None in a row leaves the constraints at None. The
                     // FreezePositionY set by resetWhiteBall is cleared, so the ball can leave the
                     // plane once fired.
-                    whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
-                    whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+                    whiteBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
+                    whiteBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 
                     // Speed grows with the stick push: v = 0.5 gives 1.25 × 70 = 87.5, and full
                     // push gives 140.
                     whiteBall.GetComponent<Rigidbody>().velocity = -direction * ((v*v + 1) * 70);
 
-                    particles.GetComponent<ParticleSystem>().startColor = whiteBall.gameObject.GetComponent<Renderer>().material.color;
+                    particles.GetComponent<ParticleSystem>().startColor = whiteBall.GetComponent<Renderer>().material.color;
                     particles.GetComponent<ParticleSystem>().Play();
                     whiteBall.GetComponent<AudioSource>().Play();
 
@@ -347,14 +347,14 @@ public class StarbowlManager : MonoBehaviour
             yield return new WaitForSeconds(aWaitTime);
             ballMoving = false;
 
-            whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
-            whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+            whiteBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
+            whiteBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 
             // The computer always shoots straight along +x at 70, which is the weakest player
             // shot. It varies only by where the swinging ball is when it fires.
             whiteBall.GetComponent<Rigidbody>().velocity = new Vector3(70f, 0, 0);
 
-            particles.GetComponent<ParticleSystem>().startColor = whiteBall.gameObject.GetComponent<Renderer>().material.color;
+            particles.GetComponent<ParticleSystem>().startColor = whiteBall.GetComponent<Renderer>().material.color;
             particles.GetComponent<ParticleSystem>().Play();
             whiteBall.GetComponent<AudioSource>().Play();
 
@@ -385,10 +385,10 @@ public class StarbowlManager : MonoBehaviour
 
         // The ball is frozen while it is moved. It ends with only Y frozen so it rolls on the lane
         // plane until it is fired.
-        whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
-        whiteBall.gameObject.transform.position = positionWhiteBall;
-        whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-        whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
+        whiteBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
+        whiteBall.transform.position = positionWhiteBall;
+        whiteBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+        whiteBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
     }
 
     public void gameOver() //Gameover d'une partie haut niveau

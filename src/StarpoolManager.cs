@@ -312,11 +312,11 @@ public class StarpoolManager : MonoBehaviour
     {
         // The ball is frozen and stopped while it is teleported. It ends with only Y frozen so it
         // stays on the table plane.
-        whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
-        whiteBall.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
-        whiteBall.gameObject.transform.position = positionWhiteBall;
-        whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-        whiteBall.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
+        whiteBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
+        whiteBall.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+        whiteBall.transform.position = positionWhiteBall;
+        whiteBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+        whiteBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
     }
 
     public void victory()
